@@ -52,6 +52,25 @@ namespace PocketRuler.Views
         }
 
         /// <summary>
+        /// Shows the background in use; only a real change makes MainPage load its image again.
+        /// </summary>
+        private void SettingsView_Loaded(object sender, RoutedEventArgs e)
+        {
+            _background = App.Settings.Background;
+            if (_background == "gold")
+                lpBackgroundPicker.SelectedIndex = 1;
+            else lpBackgroundPicker.SelectedIndex = 0;
+        }
+
+        private void lpBackgroundPicker_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (lpBackgroundPicker.SelectedIndex == 0)
+                App.Settings.Background = "silver";
+            else App.Settings.Background = "gold";
+            App.Settings.BackgroundChanged = App.Settings.Background != _background;
+        }
+
+        /// <summary>
         /// Opens calibration; CmToPixels changes there take effect on the main page's next Loaded,
         /// which rebuilds the rulers.
         /// </summary>
