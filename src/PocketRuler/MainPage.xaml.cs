@@ -205,6 +205,7 @@ namespace PocketRuler
             #endregion
             #region INITIALIZE CANVAS SIZE, BRUSH ...
             topPanel.Width = Settings.RulerLength * App.Settings.CmToPixels;
+            bottomPanel.Width = Settings.RulerLength * App.Settings.CmToPixels;
             var whiteBrush = new SolidColorBrush(Colors.White);
             #endregion
 
