@@ -1,5 +1,7 @@
 using System.Linq;
+using System.Windows.Controls;
 using Xunit;
+using ZendaLio.Phone.Selvovio.Controls;
 
 namespace PocketRuler.Tests
 {
@@ -32,6 +34,16 @@ namespace PocketRuler.Tests
             Assert.Equal("\"inch\"", Session.Read(screen, "rightText.tb1"));
             Assert.Equal("\"1.58\"", Session.Read(screen, "rightTextValue.tb1"));
             Assert.Equal("\"1.58\"", Session.Read(screen, "leftTextValue.tb1"));
+        }
+
+        [Fact]
+        public void ClearingAShadowTextClearsWhatItShows()
+        {
+            var text = new DropShadowTextBlock { Text = "cm" };
+
+            text.Text = null;
+
+            Assert.Equal("", ((TextBlock)text.FindName("tb1")).Text);
         }
     }
 }

@@ -35,8 +35,8 @@ namespace ZendaLio.Phone.Selvovio.Controls
             // Guards against a change that arrives before InitializeComponent has created tb1.
             if (null != shadowtb.tb1)
             {
-                // A null new value would throw here, so clearing Text is not supported.
-                shadowtb.tb1.Text = e.NewValue.ToString();
+                // A null new value clears tb1.
+                shadowtb.tb1.Text = Convert.ToString(e.NewValue);
             }
         }
 
