@@ -141,7 +141,7 @@ namespace PocketRuler
                         // The table value is pixels per inch; dividing by 2.54 gives pixels per
                         // cm, e.g. 254 gives 100 px/cm.
                         float deviceConstantValue = DevicesLibrary.DeviceNameScreenDictionary[deviceName];
-                        App.Settings.CmToPixels = deviceConstantValue / 2.54f;
+                        App.Settings.CmToPixels = deviceConstantValue / Settings.InchToCm;
                         MessageBox.Show("Autocalibration completed successfully!");
                     }
                     else if (MessageBox.Show("Unknown device, would you like to calibrate Pocket Ruler?", "Calibration", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
@@ -200,7 +200,7 @@ namespace PocketRuler
             // Both scales span the same physical length; the inch scale is rounded up to whole
             // inches in CreateInchRuler.
             int rulerLength = Settings.RulerLength;//CM
-            float inchToCm = 2.54f;
+            float inchToCm = Settings.InchToCm;
             float cmToPixels = App.Settings.CmToPixels;
             #endregion
             #region INITIALIZE CANVAS SIZE, BRUSH ...
@@ -396,7 +396,7 @@ namespace PocketRuler
                 double totalTicks = (scrollOffsetMeasurable + sliderLeftPositionWithinComponent) / App.Settings.CmToPixels;
 
                 if(App.Settings.TopRulerType == Settings.RulerType.Inches)
-                    totalTicks = totalTicks/2.54f;
+                    totalTicks = totalTicks/Settings.InchToCm;
 
                 // Pixels / px-per-cm gives cm, then /2.54 for inches; e.g. 254 px at 100 px/cm
                 // shows 2.54 cm or 1 inch.
@@ -416,7 +416,7 @@ namespace PocketRuler
                 double totalTicks2 = (scrollOffsetMeasurable2 + sliderRightPositionWithinComponent) / App.Settings.CmToPixels;
 
                 if (App.Settings.BottomRulerType == Settings.RulerType.Inches)
-                    totalTicks2 = totalTicks2 / 2.54f;
+                    totalTicks2 = totalTicks2 / Settings.InchToCm;
                 totalTicks2 = Math.Round(totalTicks2, 2);
 
                 leftTextValue.Text = totalTicks2.ToString();
@@ -432,7 +432,7 @@ namespace PocketRuler
                 double totalTicks = distanceCoveredOnScreen / App.Settings.CmToPixels;
 
                 if (App.Settings.TopRulerType == Settings.RulerType.Inches)
-                    totalTicks = totalTicks / 2.54f;
+                    totalTicks = totalTicks / Settings.InchToCm;
 
                 totalTicks = Math.Round(totalTicks, 2);
                 rightTextValue.Text = totalTicks.ToString();
@@ -442,7 +442,7 @@ namespace PocketRuler
                 double totalTicks2 = distanceCoveredOnScreen / App.Settings.CmToPixels;
 
                 if (App.Settings.BottomRulerType == Settings.RulerType.Inches)
-                    totalTicks2 = totalTicks2 / 2.54f;
+                    totalTicks2 = totalTicks2 / Settings.InchToCm;
 
                 totalTicks2 = Math.Round(totalTicks2, 2);
 

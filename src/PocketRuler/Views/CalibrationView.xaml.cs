@@ -74,7 +74,7 @@ namespace PocketRuler.Views
                 double totalInches = firstNumber + decimalNumber;
                 // Inches are turned into cm before dividing, so CmToPixels is always pixels per
                 // cm.
-                var totalInchesInPixles = totalInches * 2.54f;
+                var totalInchesInPixles = totalInches * Settings.InchToCm;
                 App.Settings.CmToPixels = (float)(measuredLine.ActualHeight / totalInchesInPixles);
             }
 
@@ -103,7 +103,7 @@ namespace PocketRuler.Views
                 if (DevicesLibrary.DeviceNameScreenDictionary.ContainsKey(deviceName))
                 {
                     float deviceConstantValue = DevicesLibrary.DeviceNameScreenDictionary[deviceName];
-                    App.Settings.CmToPixels = deviceConstantValue / 2.54f;
+                    App.Settings.CmToPixels = deviceConstantValue / Settings.InchToCm;
                     this.NavigationService.GoBack();
                     return;
                 }
