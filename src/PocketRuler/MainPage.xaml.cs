@@ -170,8 +170,6 @@ namespace PocketRuler
                 {
                     using (IsolatedStorageFileStream stream = store.OpenFile(LandingBitFileName, System.IO.FileMode.Create))
                     {
-                        IsolatedStorageFileStream isfStream = stream as IsolatedStorageFileStream;
-
                         byte[] bits = new byte[1];
                         bits[0] = 1;
                         stream.Write(bits, 0, 1);

@@ -51,13 +51,12 @@ namespace PocketRuler.Services
         {
             try
             {
-                IsolatedStorageSettings isss = _applicationSettings;
-                if (isss.Contains(key))
+                if (_applicationSettings.Contains(key))
                 {
-                    isss.Remove(key);
+                    _applicationSettings.Remove(key);
                 }
-                isss.Add(key, value);
-                isss.Save();
+                _applicationSettings.Add(key, value);
+                _applicationSettings.Save();
             }
             catch (IsolatedStorageException)
             { }
@@ -96,10 +95,9 @@ namespace PocketRuler.Services
                 // Only this method takes the lock; the store and read methods do not.
                 lock (_lockObject)
                 {
-                    IsolatedStorageSettings isss = _applicationSettings;
-                    if (isss.Contains(key))
+                    if (_applicationSettings.Contains(key))
                     {
-                        isss.Remove(key);
+                        _applicationSettings.Remove(key);
                     }
                 }
             }
