@@ -62,8 +62,8 @@ namespace PocketRuler.Views
             {
                 var firstNumber = Convert.ToInt32(wholeSelector.DataSource.SelectedItem);
                 var decimalNumber = Convert.ToInt32(cmFractionSelector.DataSource.SelectedItem);
-                double totalPixels = firstNumber + decimalNumber / 10f;
-                App.Settings.CmToPixels = (float)(measuredLine.ActualHeight / totalPixels);
+                double totalCentimeters = firstNumber + decimalNumber / 10f;
+                App.Settings.CmToPixels = (float)(measuredLine.ActualHeight / totalCentimeters);
             }
             else
             {
@@ -74,8 +74,8 @@ namespace PocketRuler.Views
                 double totalInches = firstNumber + decimalNumber;
                 // Inches are turned into cm before dividing, so CmToPixels is always pixels per
                 // cm.
-                var totalInchesInPixles = totalInches * Settings.InchToCm;
-                App.Settings.CmToPixels = (float)(measuredLine.ActualHeight / totalInchesInPixles);
+                var totalCentimeters = totalInches * Settings.InchToCm;
+                App.Settings.CmToPixels = (float)(measuredLine.ActualHeight / totalCentimeters);
             }
 
             this.NavigationService.GoBack();
