@@ -244,10 +244,10 @@ namespace PocketRuler
         /// One inch is cmToPixels * 2.54 pixels. Length is rounded up, e.g. 30 cm gives ceil(11.81)
         /// = 12 inches, so the canvas width is reset here.
         /// </summary>
-        private static void CreateInchRuler(SolidColorBrush whiteBrush, int rulerLength, float cmToPixels, Canvas bottomPanel, float inchToCm)
+        private static void CreateInchRuler(SolidColorBrush whiteBrush, int rulerLength, float cmToPixels, Canvas rulerPanel, float inchToCm)
         {
             int calculatedLength = (int)Math.Ceiling(rulerLength / inchToCm);
-            bottomPanel.Width = calculatedLength * cmToPixels * inchToCm;
+            rulerPanel.Width = calculatedLength * cmToPixels * inchToCm;
 
             for (int i = 0; i <= calculatedLength; i++)
             {
@@ -269,8 +269,8 @@ namespace PocketRuler
                 Canvas.SetTop(t, r.Height + 7);
                 t.Foreground = whiteBrush;
 
-                bottomPanel.Children.Add(r);
-                bottomPanel.Children.Add(t);
+                rulerPanel.Children.Add(r);
+                rulerPanel.Children.Add(t);
 
                 // Sixteenth ticks are drawn only between major lines, never past the last one. 8
                 // marks the half inch and 4 and 12 the quarters.
@@ -292,7 +292,7 @@ namespace PocketRuler
                         Canvas.SetLeft(rSmall, i * cmToPixels * inchToCm + small * cmToPixels * inchToCm / 16);
                         Canvas.SetTop(rSmall, 0);
 
-                        bottomPanel.Children.Add(rSmall);
+                        rulerPanel.Children.Add(rSmall);
                     }
                 }
             }
@@ -302,7 +302,7 @@ namespace PocketRuler
         /// Ten subdivisions per cm, with the fifth taller for the half centimetre; ticks stop at
         /// the last full cm.
         /// </summary>
-        private static void CreateMetricRuler(Canvas topPanel, int rulerLength, float cmToPixels, SolidColorBrush whiteBrush)
+        private static void CreateMetricRuler(Canvas rulerPanel, int rulerLength, float cmToPixels, SolidColorBrush whiteBrush)
         {
             for (int i = 0; i <= rulerLength; i++)
             {
@@ -323,8 +323,8 @@ namespace PocketRuler
                 Canvas.SetTop(t, r.Height + 7);
                 t.Foreground = whiteBrush;
 
-                topPanel.Children.Add(r);
-                topPanel.Children.Add(t);
+                rulerPanel.Children.Add(r);
+                rulerPanel.Children.Add(t);
 
                 if (i < rulerLength)
                 {
@@ -340,7 +340,7 @@ namespace PocketRuler
                         Canvas.SetLeft(rSmall, i * cmToPixels + small * cmToPixels / 10);
                         Canvas.SetTop(rSmall, 0);
 
-                        topPanel.Children.Add(rSmall);
+                        rulerPanel.Children.Add(rSmall);
                     }
                 }
             }
